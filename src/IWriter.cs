@@ -1,0 +1,5 @@
+namespace NokiaIBConverter {
+    public interface IWriter {
+        void Write(ContactEntry entry);
+    }
+}
