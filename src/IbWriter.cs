@@ -8,8 +8,8 @@ namespace NokiaIBConverter {
     /// buffered bytes reach the file.
     /// </summary>
     public class IbWriter : IWriter, IDisposable {
-        private const int HeaderOffset = 4 * 145; // 580
-        private const int SectionOffset = 592;
+        private const int HeaderSize = 580;
+        private const int RecordSize = 592;
         
         private FileStream _fs;
         private BinaryWriter _bw;
@@ -19,12 +19,12 @@ namespace NokiaIBConverter {
             _fs = new FileStream(outPath, FileMode.Create, FileAccess.Write);
             _bw = new BinaryWriter(_fs);
             // write header of zeros
-            _bw.Write(new byte[HeaderOffset]);
+            _bw.Write(new byte[HeaderSize]);
         }
 
         public void Write(ContactEntry entry) {
             // each record is 592 bytes
-            byte[] record = new byte[SectionOffset];
+            byte[] record = new byte[RecordSize];
             record[0] = 56;  // 0x38
             record[1] = 2;
             // name in [2:66]
