@@ -32,8 +32,7 @@ namespace NokiaIBConverter {
             byte[] nameBytes = Encoding.UTF8.GetBytes(name);
             // The cap counts UTF-8 bytes, not characters, so names with non-ASCII letters hold
             // fewer than 64 characters.
-            int nlen = Math.Min(64, nameBytes.Length);
-            Array.Copy(nameBytes, 0, record, 2, nlen);
+            Array.Copy(nameBytes, 0, record, 2, Math.Min(64, nameBytes.Length));
             // phones at 66,98,...
             int offset = 2 + 64;
             // Only the first element of each phone array is written. A missing number leaves its
