@@ -25,7 +25,7 @@ namespace NokiaIBConverter {
         public void Write(ContactEntry entry) {
             // each record is 592 bytes
             byte[] record = new byte[RecordSize];
-            record[0] = 56;  // 0x38
+            record[0] = 0x38;
             record[1] = 2;
             // name in [2:66]
             string name = (entry.FirstName + " " + entry.LastName).Trim();
