@@ -17,9 +17,9 @@ namespace NokiaIBConverter {
                 // the value.
                 var nMatch = Regex.Match(block, @"^N:(.*?)\r?\n", RegexOptions.IgnoreCase | RegexOptions.Multiline);
                 var fnMatch = Regex.Match(block, @"^FN:(.*?)\r?\n", RegexOptions.IgnoreCase | RegexOptions.Multiline);
-                // This pattern has no ^ anchor, and the lazy prefix stops at the first colon. For
-                // example, "TEL;TYPE=CELL:+123" yields "+123".
-                var telMatches = Regex.Matches(block, @"TEL.*?:(.*?)\r?\n", RegexOptions.IgnoreCase);
+                // Only a line that starts with TEL (or a grouped one, such as item1.TEL) counts, and the
+                // lazy prefix stops at the first colon: "TEL;TYPE=CELL:+123" yields "+123".
+                var telMatches = Regex.Matches(block, @"^(?:[\w-]+\.)?TEL.*?:(.*?)\r?\n", RegexOptions.IgnoreCase | RegexOptions.Multiline);
                 ContactEntry c = new ContactEntry();
                 if (nMatch.Success) {
                     // "Last;First;;;" gives LastName "Last" and FirstName "First"; the remaining

@@ -25,7 +25,7 @@ namespace NokiaIBConverter {
 
         [Fact]
         public void ReaderTakesNamesAndFirstThreeNumbers() {
-            string vcf = TempFile("BEGIN:VCARD\r\nN:Doe;John;;;\r\nFN:Other Name\r\nTEL;TYPE=CELL:+1\r\nTEL:2\r\nTEL:3\r\nTEL:4\r\nEND:VCARD\r\n"
+            string vcf = TempFile("BEGIN:VCARD\r\nN:Doe;John;;;\r\nFN:Other Name\r\nNOTE:Hotel check-in: Monday\r\nTEL;TYPE=CELL:+1\r\nTEL:2\r\nTEL:3\r\nTEL:4\r\nEND:VCARD\r\n"
                 + "BEGIN:VCARD\nFN:Ann Lee Smith\nTEL:5\nEND:VCARD\n"
                 + "BEGIN:VCARD\nN:Skip;Me\nEND:VCARD\n");
             var contacts = new VcfReader().Read(vcf);
