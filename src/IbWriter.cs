@@ -31,8 +31,10 @@ namespace NokiaIBConverter {
             string name = (entry.FirstName + " " + entry.LastName).Trim();
             byte[] nameBytes = Encoding.UTF8.GetBytes(name);
             // The cap counts UTF-8 bytes, not characters, so names with non-ASCII letters hold
-            // fewer than 64 characters.
-            Array.Copy(nameBytes, 0, record, 2, Math.Min(64, nameBytes.Length));
+            // fewer than 64 characters; the cut backs off to a character start.
+            int nlen = Math.Min(64, nameBytes.Length);
+            while (nlen < nameBytes.Length && (nameBytes[nlen] & 0xC0) == 0x80) nlen--;
+            Array.Copy(nameBytes, 0, record, 2, nlen);
             // phones at 66,98,...
             int offset = 2 + 64;
             // Only the first element of each phone array is written. A missing number leaves its
